@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Lever : MonoBehaviour
+{
+    public bool on;
+
+    public void Toggle()
+    {
+        on = !on;
+    }
+}

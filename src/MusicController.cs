@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MusicController : MonoBehaviour
+{
+    public AudioSource music;
+
+    public void PlayerDied()
+    {
+        music.Stop();
+    }
+}

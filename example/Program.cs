@@ -30,6 +30,7 @@ public static class Program
     public static void Start(bool dev)
     {
         PauseMenu.GameIsPaused = false;
+        Time.timeScale = 1f;
         Input.axes.Clear();
         SceneManager.scenes.Clear();
         SceneManager.scenes.Add(() => BuildLevel(dev));

@@ -25,7 +25,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Puts the level into the build list as build index 0 and loads it; --dev ticks Music.DevMode.
+    /// Starts as a new process would: puts the level into the build list as build index 0 and loads it
+    /// at the end of one empty frame; --dev ticks Music.DevMode.
     /// </summary>
     public static void Start(bool dev)
     {

@@ -52,7 +52,6 @@ public class LevelController : MonoBehaviour
     public void DoorAlwaysActive()
     {
         doorAlwaysActive = true;
-        door.SetActive(true);
     }
 
     /// <summary>

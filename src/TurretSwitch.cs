@@ -78,22 +78,16 @@ public class TurretSwitch : MonoBehaviour
     
     void Update()
     {
-        // In the other time period the group matching the switch state is forced off every frame.
+        // In the other time period both groups are forced off every frame, whatever the switch state.
         if(levelController.presentTime == false)
         {
-            if(active == true)
+            for(int i = 0; i < startOnArray.Length; i++)
             {
-                for(int i = 0; i < startOnArray.Length; i++)
-                {
-                    startOnArray[i].GetComponent<Turret>().active = false;
-                }
+                startOnArray[i].GetComponent<Turret>().active = false;
             }
-            else
+            for(int i = 0; i < startOffArray.Length; i++)
             {
-                for(int i = 0; i < startOffArray.Length; i++)
-                {
-                    startOffArray[i].GetComponent<Turret>().active = false;
-                }
+                startOffArray[i].GetComponent<Turret>().active = false;
             }
         }
 

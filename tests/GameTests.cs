@@ -129,6 +129,9 @@ public class GameTests
         Assert.Equal("on", status["switch"]);
         Assert.True(Get<SpriteRenderer>("Turret Switch").enabled);
         Assert.Equal(3f, Get<Turret>("Turret").turretCooldownTimer, 0.05f);
+        status = Run("press SwitchTime", "press Interact", "wait 1");
+        Assert.Equal("off", status["switch"]);
+        Assert.Equal("off,off", status["turrets"]);
     }
 
     [Fact]

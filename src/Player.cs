@@ -180,9 +180,9 @@ public class Player : MonoBehaviour
             rb.MovePosition(rb.position + movement * moveSpeed * Time.fixedDeltaTime);
         }
         
-        // The dragged cube gets the same step as the player, so it moves in lockstep even while
-        // the player is dead.
-        if(draggingCube == true)
+        // The dragged cube gets the same step as the player, so it moves in lockstep and stops
+        // when the player dies.
+        if(draggingCube == true && playerDead != true)
         {
             cube.MovePosition(cube.position + movement * moveSpeed * Time.fixedDeltaTime);    
         } 

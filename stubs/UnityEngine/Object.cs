@@ -111,10 +111,14 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public readonly HashSet<string> triggers = new HashSet<string>();
 
-        public void SetFloat(string name, float value) => floats[name] = value;
+        /// <summary>
+        /// There is no renderer: the walk clips' parameters are not kept.
+        /// </summary>
+        public void SetFloat(string name, float value)
+        {
+        }
 
         public void SetTrigger(string name) => triggers.Add(name);
     }
